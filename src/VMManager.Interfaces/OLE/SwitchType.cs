@@ -1,0 +1,11 @@
+namespace LorreTro.Manager.Interfaces
+{
+    public enum SwitchType
+    {
+        Private,
+        Internal,
+        External,
+        ExternalOnly,
+        NonStandard,
+    }
+}
