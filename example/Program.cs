@@ -22,9 +22,10 @@ namespace LorreTro.Manager.Example
             Console.WriteLine("Host {0} logs in as {1}", loaded, loaded.GetLoginPass().Key);
 
             var hyper = DispatchProxy.Create<IHyperVManager, HyperVManagerStandIn>();
+            var standIn = (HyperVManagerStandIn)(object)hyper;
             var web = new VMInfo { Id = Guid.NewGuid(), VmId = Guid.NewGuid(), VmName = "web" };
-            ((HyperVManagerStandIn)(object)hyper).AddVM("hv1", web);
-            ((HyperVManagerStandIn)(object)hyper).AddVM("hv1", new VMInfo { Id = Guid.NewGuid(), VmId = Guid.NewGuid(), VmName = "db" });
+            standIn.AddVM("hv1", web);
+            standIn.AddVM("hv1", new VMInfo { Id = Guid.NewGuid(), VmId = Guid.NewGuid(), VmName = "db" });
             hyper.ResolveHost = info.GetHost;
             hyper.ResolveCluster = info.GetCluster;
 
