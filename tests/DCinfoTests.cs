@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Security;
 using System.Text;
 using System.Threading;
@@ -72,6 +74,12 @@ namespace LorreTro.Manager.Interfaces.Tests
             Assert.Equal("cl2", info.GetCluster(cluster.Id).Address);
             Assert.Equal("hv2", info.GetHost(host.Id).Address);
 
+            byte[] stored = File.ReadAllBytes(DataFile);
+            var unstorable = new Datacenter { Id = Guid.NewGuid(), Name = "Bad", Hosts = new Dictionary<Guid, Host>().Values };
+            Assert.Throws<SerializationException>(() => info.AddDatacenter(unstorable));
+            Assert.Equal(stored, File.ReadAllBytes(DataFile));
+            Assert.True(info.DeleteDatacenter(unstorable.Id));
+
             Assert.True(info.DeleteHost(host.Id));
             Assert.True(info.DeleteCluster(cluster.Id));
             Assert.False(info.DeleteCluster(cluster.Id));
@@ -80,12 +88,12 @@ namespace LorreTro.Manager.Interfaces.Tests
         }
 
         [Fact]
-        public void DataFileHoldingOtherTypes_LoadsAsEmptyInventory()
+        public void DataFileHoldingOtherTypes_IsRefused()
         {
             var info = Fresh();
             info.AddDatacenter(new Datacenter { Id = Guid.NewGuid(), Name = "Lab", Hosts = new Collection<Host>() });
 
-            Assert.Empty(DCinfo.Load().ListDatacenter());
+            Assert.Throws<SerializationException>(() => DCinfo.Load());
         }
 
         [Fact]
@@ -108,6 +116,9 @@ namespace LorreTro.Manager.Interfaces.Tests
                 Assert.DoesNotContain(password, stored);
 
             info = DCinfo.Load();
+            var orphan = new Host { Address = "node2" };
+            info.ListCluster(dc.Id).First(c => c.Id == without.Id).AddHost(orphan);
+            AssertLogin("dcuser", "dcpass", info.GetHost(orphan.Id).GetLoginPass());
             AssertLogin("hostuser", "hostpass", info.GetHost(own.Id).GetLoginPass());
             AssertLogin("dcuser", "dcpass", info.GetHost(plain.Id).GetLoginPass());
             AssertLogin("cluser", "clpass", info.GetCluster(withLogin.Id).GetLoginPass());
@@ -116,9 +127,6 @@ namespace LorreTro.Manager.Interfaces.Tests
             var member = new Host { Address = "node1" };
             info.GetCluster(withLogin.Id).AddHost(member);
             AssertLogin("cluser", "clpass", info.GetHost(member.Id).GetLoginPass());
-            var orphan = new Host { Address = "node2" };
-            info.GetCluster(without.Id).AddHost(orphan);
-            AssertLogin("dcuser", "dcpass", info.GetHost(orphan.Id).GetLoginPass());
         }
 
         [Fact]

@@ -1,17 +1,27 @@
 using System;
+using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 
 namespace LorreTro.Manager.Tools
 {
     /// <summary>
-    /// Encrypts the stored passwords with AES; each value carries its own IV before the cipher text, as Base64
+    /// Encrypts the stored passwords with AES; each value carries its own IV before the cipher text, as Base64.
+    /// The key is made at random on first use and kept in secrets.key beside the library
     /// </summary>
     public static class Secrets
     {
-        private static readonly byte[] Key = Convert.FromBase64String("7r5ZqoimKfb/j5FKNGUuGIXg9l9aKfafFwj0WI+V+RA=");
+        private static readonly byte[] Key = LoadKey();
 
         private const int IvSize = 16;
+
+        private static byte[] LoadKey()
+        {
+            string file = Path.Combine(Path.GetDirectoryName(typeof(Secrets).Assembly.Location), "secrets.key");
+            if (!File.Exists(file))
+                File.WriteAllBytes(file, RandomNumberGenerator.GetBytes(32));
+            return File.ReadAllBytes(file);
+        }
 
         public static string Encrypt(string value)
         {

@@ -180,6 +180,7 @@ namespace LorreTro.Manager.Interfaces
                         foreach (var host in clust.Hosts.Where(host => host.Id == hostId))
                         {
                             host.Cluster = clust;
+                            clust.Datacenter = dc;
                             return host;
                         }
                     continue;
@@ -194,6 +195,7 @@ namespace LorreTro.Manager.Interfaces
                     foreach (var host in clust.Hosts.Where(host => host.Address == hostAddress))
                     {
                         host.Cluster = clust;
+                        clust.Datacenter = dc;
                         return host;
                     }
             }
@@ -347,18 +349,12 @@ namespace LorreTro.Manager.Interfaces
                 {
                     BinaryFormatter bf = new BinaryFormatter();
                     bf.Binder = new DataBinder();
-                    try
-                    {
-                        retVal = (List<Datacenter>)bf.Deserialize(ms);
-                    }
-                    catch (Exception)
-                    {
-                    }
+                    retVal = (List<Datacenter>)bf.Deserialize(ms);
                 }
                 var info = new FileInfo(FileName);
                 LastDateModified = info.LastWriteTime;
             }
-            catch (Exception)
+            catch (FileNotFoundException)
             {
             }
             return retVal;
@@ -366,17 +362,14 @@ namespace LorreTro.Manager.Interfaces
 
         private static void SaveRaw()
         {
+            // serialized first, so that a failure leaves the stored file as it was
+            var data = new MemoryStream();
+            BinaryFormatter bf = new BinaryFormatter();
+            bf.Serialize(data, _dcs);
             using (FileStream ms = new FileStream(FileName,
                 FileMode.Create, FileAccess.Write, FileShare.None))
             {
-                BinaryFormatter bf = new BinaryFormatter();
-                try
-                {
-                    bf.Serialize(ms, _dcs);
-                }
-                catch (Exception)
-                {
-                }
+                data.WriteTo(ms);
             }
 
         }
