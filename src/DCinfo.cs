@@ -37,7 +37,7 @@ namespace LorreTro.Manager.Interfaces
 
             string[] chunks;
             string[] virtualSystems = objectsPath.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            List<VMInfo> aVmArr = new List<VMInfo>();
+            List<VMInfo> vmList = new List<VMInfo>();
             List<Datacenter> dcList = new List<Datacenter>();
             List<Host> hostList = new List<Host>();
 
@@ -64,7 +64,7 @@ namespace LorreTro.Manager.Interfaces
                             host.VMs = hyper.ListAllVMInfo(host.Id);
                             foreach (var vm in host.VMs)
                                 vm.Host = host;
-                            aVmArr.AddRange(host.VMs); // all VMs
+                            vmList.AddRange(host.VMs); // all VMs
                         }
                         catch { }
                     }
@@ -73,15 +73,15 @@ namespace LorreTro.Manager.Interfaces
 
                 var hostAddress = chunks[1];
 
-                var host1 = info.ListHost(dc.Id).FirstOrDefault(p => string.Compare(p.Address, hostAddress, true) == 0);
-                if (host1 == null)
+                var targetHost = info.ListHost(dc.Id).FirstOrDefault(p => string.Compare(p.Address, hostAddress, true) == 0);
+                if (targetHost == null)
                     continue;
 
                 try
                 {
-                    host1.VMs = hyper.ListAllVMInfo(host1);
-                    foreach (var vm in host1.VMs)
-                        vm.Host = host1;
+                    targetHost.VMs = hyper.ListAllVMInfo(targetHost);
+                    foreach (var vm in targetHost.VMs)
+                        vm.Host = targetHost;
                 }
                 catch
                 {
@@ -92,24 +92,24 @@ namespace LorreTro.Manager.Interfaces
                 if (chunks.Length == 2 || chunks[2] == "*")
                 {
                     // all vm on the host
-                    hostList.Add(host1);
-                    aVmArr.AddRange(host1.VMs);
+                    hostList.Add(targetHost);
+                    vmList.AddRange(targetHost.VMs);
                     continue;
                 }
 
                 var VMName = chunks[2];
-                var vm2 = host1.VMs.FirstOrDefault(p => string.Compare(string.Format("{0}[{1}]", p.VmName, p.VmId), VMName, true) == 0);
+                var targetVm = targetHost.VMs.FirstOrDefault(p => string.Compare(string.Format("{0}[{1}]", p.VmName, p.VmId), VMName, true) == 0);
 
-                if (vm2 == null)
+                if (targetVm == null)
                     continue;
 
-                aVmArr.Add(vm2);
+                vmList.Add(targetVm);
 
             }
 
             retVal.DCList = dcList;
             retVal.HostList = hostList;
-            retVal.VmList = aVmArr;
+            retVal.VmList = vmList;
             return retVal;
         }
 
@@ -264,12 +264,12 @@ namespace LorreTro.Manager.Interfaces
             var dc = _dcs.FirstOrDefault(p => p.Id == cluster.DatacenterId);
             if (dc != null)
             {
-                var dbhost = dc.Clusters.FirstOrDefault(p => p.Id == cluster.Id);
-                if (dbhost != null)
+                var dbcluster = dc.Clusters.FirstOrDefault(p => p.Id == cluster.Id);
+                if (dbcluster != null)
                 {
-                    dbhost.Address = cluster.Address;
-                    dbhost.Login = cluster.Login;
-                    dbhost.Password = cluster.Password != null ? Secrets.Encrypt(cluster.Password) : null;
+                    dbcluster.Address = cluster.Address;
+                    dbcluster.Login = cluster.Login;
+                    dbcluster.Password = cluster.Password != null ? Secrets.Encrypt(cluster.Password) : null;
                     SaveRaw();
                     return true;
                 }
@@ -344,12 +344,12 @@ namespace LorreTro.Manager.Interfaces
             var retVal = new List<Datacenter>();
             try
             {
-                using (FileStream ms = new FileStream(FileName,
+                using (FileStream fs = new FileStream(FileName,
                         FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     BinaryFormatter bf = new BinaryFormatter();
                     bf.Binder = new DataBinder();
-                    retVal = (List<Datacenter>)bf.Deserialize(ms);
+                    retVal = (List<Datacenter>)bf.Deserialize(fs);
                 }
                 var info = new FileInfo(FileName);
                 LastDateModified = info.LastWriteTime;
@@ -366,10 +366,10 @@ namespace LorreTro.Manager.Interfaces
             var data = new MemoryStream();
             BinaryFormatter bf = new BinaryFormatter();
             bf.Serialize(data, _dcs);
-            using (FileStream ms = new FileStream(FileName,
+            using (FileStream fs = new FileStream(FileName,
                 FileMode.Create, FileAccess.Write, FileShare.None))
             {
-                data.WriteTo(ms);
+                data.WriteTo(fs);
             }
 
         }
