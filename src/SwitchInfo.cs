@@ -18,15 +18,15 @@ namespace LorreTro.Manager.Interfaces
 
         public static string GetSwitchType(SwitchType type)
         {
-            switch ((int)type)
+            switch (type)
             {
-                case 0:
+                case SwitchType.Private:
                     return "Private";
-                case 1:
+                case SwitchType.Internal:
                     return "Internal";
-                case 2:
+                case SwitchType.External:
                     return "External";
-                case 3:
+                case SwitchType.ExternalOnly:
                     return "External Only";
                 default:
                     return "Non Standard"; 
