@@ -22,7 +22,7 @@ namespace LorreTro.Manager.Example
             Console.WriteLine("Host {0} logs in as {1}", loaded, loaded.GetLoginPass().Key);
 
             var hyper = DispatchProxy.Create<IHyperVManager, HyperVManagerStandIn>();
-            var standIn = (HyperVManagerStandIn)(object)hyper;
+            var standIn = (HyperVManagerStandIn)hyper;
             var web = new VMInfo { Id = Guid.NewGuid(), VmId = Guid.NewGuid(), VmName = "web" };
             standIn.AddVM("hv1", web);
             standIn.AddVM("hv1", new VMInfo { Id = Guid.NewGuid(), VmId = Guid.NewGuid(), VmName = "db" });

@@ -30,7 +30,7 @@ namespace LorreTro.Manager.Interfaces
         /// <summary>
         /// Cluster Id
         /// </summary>
-        public System.Guid Id { get; set; }
+        public Guid Id { get; set; }
 
         /// <summary>
         /// Cluster network address to access cluster service. Usually the same as the host main address.
@@ -50,7 +50,7 @@ namespace LorreTro.Manager.Interfaces
         /// <summary>
         /// Parent datacenter
         /// </summary>
-        public System.Guid DatacenterId { get; set; }
+        public Guid DatacenterId { get; set; }
 
         [NonSerialized]
         private Datacenter _dc;
@@ -80,7 +80,7 @@ namespace LorreTro.Manager.Interfaces
         {
             host.Cluster = this;
             host.ClusterId = this.Id;
-            host.Id = System.Guid.NewGuid();
+            host.Id = Guid.NewGuid();
 
             if (this.Hosts.FirstOrDefault(p => p.Address == host.Address) == null)
             {

@@ -26,7 +26,7 @@ namespace LorreTro.Manager.Interfaces
 
             who = null;
 
-            if (System.IO.File.Exists(LockerFile(filePath)))
+            if (File.Exists(LockerFile(filePath)))
                 using (var fs = File.OpenRead(LockerFile(filePath)))
                 {
                     who = Locker.DeserializeFrom(fs);

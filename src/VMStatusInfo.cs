@@ -92,8 +92,7 @@ namespace LorreTro.Manager.Interfaces
             // CTime = "20100727151141.797201-240"
             // Format = "yyyyMMddHHmmss.ffffffsUUU"
 
-            string s = CreationTime;
-            s = s.Trim();
+            string s = CreationTime.Trim();
 
             int year = Int32.Parse(s.Substring(0, 4));  // 2010
             int month = Int32.Parse(s.Substring(4, 2));  // 07

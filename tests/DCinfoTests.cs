@@ -139,7 +139,7 @@ namespace LorreTro.Manager.Interfaces.Tests
                 info.AddHost(new Host { Id = Guid.NewGuid(), Address = address, DatacenterId = dc.Id });
 
             var hyper = DispatchProxy.Create<IHyperVManager, HyperVManagerStandIn>();
-            var standIn = (HyperVManagerStandIn)(object)hyper;
+            var standIn = (HyperVManagerStandIn)hyper;
             var web = new VMInfo { Id = Guid.NewGuid(), VmId = Guid.NewGuid(), VmName = "web" };
             standIn.AddVM("hv1", web);
             standIn.AddVM("hv1", new VMInfo { Id = Guid.NewGuid(), VmId = Guid.NewGuid(), VmName = "db" });
